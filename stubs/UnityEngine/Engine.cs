@@ -9,7 +9,6 @@ namespace UnityEngine
 	public class GameObject
 	{
 		internal string tag = "Untagged";
-		internal Transform transform;
 	}
 
 	public class Component
@@ -17,7 +16,7 @@ namespace UnityEngine
 		internal GameObject gameObject = new GameObject();
 
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-		public Transform transform => gameObject.transform ??= new Transform { gameObject = gameObject };
+		public Transform transform => new Transform { gameObject = gameObject };
 		public NetworkView networkView => new NetworkView();
 
 		/// <summary>Calls this object's method of that name, whatever its access, as the engine calls Start or OnGUI.</summary>

@@ -50,7 +50,7 @@ namespace UnityEngine
 		public static readonly List<string> lines = new List<string>();
 		/// <summary>A click from the host, taken by the first Button whose rect holds it.</summary>
 		public static Vector2? click;
-		/// <summary>Text typed by the host, which the next TextField returns.</summary>
+		/// <summary>Text typed by the host, which a TextField returns in place of its content.</summary>
 		public static string typed;
 
 		public static void Label(Rect position, string text, GUIStyle style) => lines.Add("label " + position + " " + text);
@@ -67,13 +67,13 @@ namespace UnityEngine
 
 		public static string TextField(Rect position, string text)
 		{
-			if (typed != null) { text = typed; typed = null; }
+			text = typed ?? text;
 			lines.Add("field " + position + " " + text);
 			return text;
 		}
 	}
 
-	/// <summary>Labels between BeginHorizontal and EndHorizontal make one line, cells joined by " | ".</summary>
+	/// <summary>The labels between BeginHorizontal and EndHorizontal make one line, cells joined by " | ".</summary>
 	public static class GUILayout
 	{
 		private static List<string> row;
@@ -91,10 +91,6 @@ namespace UnityEngine
 			row = null;
 		}
 
-		public static void Label(string text, GUIStyle style)
-		{
-			if (row != null) row.Add(text);
-			else GUI.lines.Add("row " + text);
-		}
+		public static void Label(string text, GUIStyle style) => row.Add(text);
 	}
 }
