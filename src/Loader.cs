@@ -246,9 +246,7 @@ public class Loader : MonoBehaviour
 		GUILayout.Label(Network.player.ipAddress, smallTextStyle);
 		GUILayout.FlexibleSpace();
 		
-		int localLastPing = Network.GetLastPing(Network.player);
-		
-		GUILayout.Label(localLastPing.ToString(), smallTextStyle);
+		GUILayout.Label(Network.GetLastPing(Network.player).ToString(), smallTextStyle);
 		
 		GUILayout.EndHorizontal();
 		
